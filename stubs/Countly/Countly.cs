@@ -33,6 +33,10 @@ namespace CountlySDK
 
         private static DateTime sessionStart;
 
+        // multipleWindowsFields: a hash of fields that identify this machine and its user.
+        private static readonly string deviceId = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(
+            string.Join("|", Environment.MachineName, Environment.UserName, Environment.OSVersion, Environment.ProcessorCount)))).ToLowerInvariant();
+
         public Task Init(CountlyConfig config)
         {
             Countly.config = config;
@@ -51,11 +55,9 @@ namespace CountlySDK
             return Task.CompletedTask;
         }
 
-        // multipleWindowsFields: a hash of fields that identify this machine and its user.
         public static Task<string> GetDeviceId()
         {
-            string fields = string.Join("|", Environment.MachineName, Environment.UserName, Environment.OSVersion, Environment.ProcessorCount);
-            return Task.FromResult(Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(fields))).ToLowerInvariant());
+            return Task.FromResult(deviceId);
         }
 
         public static void RecordEvent(string key, int count, Segmentation segmentation)
@@ -73,7 +75,7 @@ namespace CountlySDK
         private static void Send(string parameters)
         {
             string request = config.serverUrl + "/i?app_key=" + Uri.EscapeDataString(config.appKey)
-                + "&device_id=" + GetDeviceId().Result + "&" + parameters;
+                + "&device_id=" + deviceId + "&" + parameters;
             if (IsLoggingEnabled)
             {
                 Console.WriteLine(request);

@@ -1,5 +1,4 @@
 using CountlySDK;
-using Logger;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
